@@ -1,0 +1,8 @@
+namespace Labs.Emocionario.Model
+{
+    public enum QuestionTypeEnum
+    {
+        Point,
+        DragOption
+    }
+}
