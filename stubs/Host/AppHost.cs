@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Lottie.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -50,6 +51,9 @@ namespace Labs.Emocionario.Host
                 Device.PlatformServices = new PlatformServices(host._loop);
                 DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
                 host._app = new App();
+                var navigation = (NavigationPage)host._app.MainPage;
+                navigation.PushRequested += host.Navigate;
+                navigation.PopRequested += host.Navigate;
                 host._app.SendStart();
             });
             return host;
@@ -126,6 +130,17 @@ namespace Labs.Emocionario.Host
         {
             Run(() => Stop(_top));
             _loop.End();
+        }
+
+        /// <summary>
+        /// A push or pop ends in a later piece of work, as it does on a phone once its
+        /// transition has played.
+        /// </summary>
+        private void Navigate(object sender, NavigationRequestedEventArgs args)
+        {
+            var done = new TaskCompletionSource<bool>();
+            _loop.Post(() => done.SetResult(true));
+            args.Task = done.Task;
         }
 
         private bool TryTap(string target)
