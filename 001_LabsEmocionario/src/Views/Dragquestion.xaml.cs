@@ -93,6 +93,7 @@ namespace Labs.Emocionario.Views
                 await TextToSpeech.SpeakAsync(options, _cancellationToken);
                 audioAnimation.StopAnimation();
                 audioAnimation.Animation = "Icon_audio.json";
+                _shouldSpeak = false;
             }
             else
             {

@@ -114,6 +114,7 @@ namespace Labs.Emocionario.Views
                 await TextToSpeech.SpeakAsync(vm.PlainEmotionDescription, _cancellationToken);
                 audioAnimation.StopAnimation();
                 audioAnimation.Animation = "Icon_audio.json";
+                _shouldSpeak = false;
             }
             else
             {

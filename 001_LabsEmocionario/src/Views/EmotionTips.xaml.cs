@@ -52,6 +52,7 @@ namespace Labs.Emocionario.Views
                 await TextToSpeech.SpeakAsync(alternatives, cancelToken: _cancellationToken);
                 audioAnimation.StopAnimation();
                 audioAnimation.Animation = "Icon_audio.json";
+                _shouldSpeak = false;
             }
             else
             {

@@ -164,6 +164,7 @@ namespace Labs.Emocionario.Views
 
                 audioAnimation.StopAnimation();
                 audioAnimation.Animation = "Icon_audio.json";
+                _shouldSpeak = false;
             }
             else
             {
