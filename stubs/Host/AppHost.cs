@@ -64,12 +64,11 @@ namespace Labs.Emocionario.Host
         /// </summary>
         public void Run(Action action)
         {
-            _loop.Invoke(() =>
+            Run(() =>
             {
                 action();
                 return true;
             });
-            _loop.WaitIdle();
         }
 
         public T Run<T>(Func<T> action)
