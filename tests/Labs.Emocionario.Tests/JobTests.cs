@@ -45,6 +45,11 @@ namespace Labs.Emocionario.Tests
                 session.WaitFor<EmotionsExplanation>();
                 var pages = session.Output.Split('\n').Where(x => x.StartsWith("== ")).Select(x => x.Trim());
                 Assert.Equal(new[] { "== FirstSplashPage", "== SecondSplashPage", "== MainPage", "== EmotionsExplanation" }, pages);
+                session.Tap("Continuar");
+                var main = session.WaitFor<MainPage>();
+                session.Host.Run(() => main.Navigation.PopAsync());
+                Thread.Sleep(3500);
+                Assert.IsType<SecondSplashPage>(session.Host.TopPage);
             }
         }
 

@@ -14,11 +14,17 @@ namespace Labs.Emocionario.Views
             InitializeComponent();
         }
 
+        private bool _secondSplashPushed = false;
+
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            // Runs on every appearance, so returning to this page waits 3 seconds and pushes
-            // again.
+            // Pushes only on the first appearance: returning to this page leaves it on top.
+            if (_secondSplashPushed)
+            {
+                return;
+            }
+            _secondSplashPushed = true;
             await Task.Delay(3000);
             await Navigation.PushAsync(new SecondSplashPage());
         }
