@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Essentials.TextToSpeech off a device: it writes the text it speaks to
-// standard output and takes about as long as saying it would. A cancel ends it quietly.
+// standard output and takes about as long as saying it would. A cancel while it speaks ends it
+// quietly; a call whose token is already cancelled throws, as on a device.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -10,10 +11,7 @@ namespace Xamarin.Essentials
     {
         public static async Task SpeakAsync(string text, CancellationToken cancelToken = default)
         {
-            if (cancelToken.IsCancellationRequested)
-            {
-                return;
-            }
+            cancelToken.ThrowIfCancellationRequested();
             Console.WriteLine("TextToSpeech: " + text);
             try
             {

@@ -263,6 +263,7 @@ namespace Labs.Emocionario.Tests
 
                 var emotion = Session.Data(session.SpinToInformation());
                 Speak(session, emotion.Description.Split('<')[0]);
+                session.Tap("audioAnimation");
                 session.Tap("Comenzar");
                 Speak(session, emotion.Questions[0].Text.ToLower());
                 Speak(session, emotion.Questions[0].Text.ToLower());

@@ -90,7 +90,11 @@ namespace Labs.Emocionario.Views
                 }
                 await TextToSpeech.SpeakAsync(quesion, _cancellationToken);
                 await Task.Delay(1000);
-                await TextToSpeech.SpeakAsync(options, _cancellationToken);
+                // Once stopped, the rest is not read: SpeakAsync throws on a cancelled token.
+                if (!_cancellationToken.IsCancellationRequested)
+                {
+                    await TextToSpeech.SpeakAsync(options, _cancellationToken);
+                }
                 audioAnimation.StopAnimation();
                 audioAnimation.Animation = "Icon_audio.json";
                 _shouldSpeak = false;

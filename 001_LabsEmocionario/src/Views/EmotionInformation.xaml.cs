@@ -111,7 +111,11 @@ namespace Labs.Emocionario.Views
                 audioAnimation.PlayAnimation();
                 await TextToSpeech.SpeakAsync(vm.EmotionName, _cancellationToken);
                 await Task.Delay(1000);
-                await TextToSpeech.SpeakAsync(vm.PlainEmotionDescription, _cancellationToken);
+                // Once stopped, the rest is not read: SpeakAsync throws on a cancelled token.
+                if (!_cancellationToken.IsCancellationRequested)
+                {
+                    await TextToSpeech.SpeakAsync(vm.PlainEmotionDescription, _cancellationToken);
+                }
                 audioAnimation.StopAnimation();
                 audioAnimation.Animation = "Icon_audio.json";
                 _shouldSpeak = false;

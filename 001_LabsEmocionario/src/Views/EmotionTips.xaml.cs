@@ -49,7 +49,11 @@ namespace Labs.Emocionario.Views
                 }
                 await TextToSpeech.SpeakAsync(tipTitle, cancelToken: _cancellationToken);
                 await Task.Delay(1000);
-                await TextToSpeech.SpeakAsync(alternatives, cancelToken: _cancellationToken);
+                // Once stopped, the rest is not read: SpeakAsync throws on a cancelled token.
+                if (!_cancellationToken.IsCancellationRequested)
+                {
+                    await TextToSpeech.SpeakAsync(alternatives, cancelToken: _cancellationToken);
+                }
                 audioAnimation.StopAnimation();
                 audioAnimation.Animation = "Icon_audio.json";
                 _shouldSpeak = false;

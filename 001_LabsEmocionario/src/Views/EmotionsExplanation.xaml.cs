@@ -41,7 +41,11 @@ namespace Labs.Emocionario.Views
                 audioAnimation.PlayAnimation();
                 await TextToSpeech.SpeakAsync(vm.TitleText, _cancellationToken);
                 await System.Threading.Tasks.Task.Delay(1000);
-                await TextToSpeech.SpeakAsync(vm.ParagraphText, _cancellationToken);
+                // Once stopped, the rest is not read: SpeakAsync throws on a cancelled token.
+                if (!_cancellationToken.IsCancellationRequested)
+                {
+                    await TextToSpeech.SpeakAsync(vm.ParagraphText, _cancellationToken);
+                }
                 audioAnimation.StopAnimation();
                 audioAnimation.Animation = "Icon_audio.json";
                 _shouldSpeak = false;
