@@ -49,10 +49,7 @@ namespace Labs.Emocionario.Views
             }
         }
 
-        /// <summary>
-        /// Wired to the animation's OnFinishedAnimation event, not a button.
-        /// </summary>
-        private async void Button_Clicked(object sender, EventArgs e)
+        private async void animationView_OnFinishedAnimation(object sender, EventArgs e)
         {
             Emotion emotionData = questionService.GetEmotionData(emotion);
             await Navigation.PushAsync(new EmotionAnimation(emotionData));
@@ -62,7 +59,7 @@ namespace Labs.Emocionario.Views
         private void animationView_Clicked(object sender, EventArgs e)
         {
             this.animationView.PlayAnimation();
-            // Stays disabled until Button_Clicked re-enables it after the animation finishes.
+            // Stays disabled until animationView_OnFinishedAnimation re-enables it after the animation finishes.
             this.animationView.IsEnabled = false;
         }
     }
