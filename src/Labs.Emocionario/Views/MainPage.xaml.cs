@@ -41,9 +41,7 @@ namespace Labs.Emocionario.Views
             }
             finally
             {
-                (string e, string a) = emotionService.GetEmotion(emotion);
-                emotion = e;
-                animationView.Animation = a;
+                (emotion, animationView.Animation) = emotionService.GetEmotion(emotion);
 
                 semaphoreSlim.Release();
             }
