@@ -82,13 +82,13 @@ namespace Labs.Emocionario.Views
                 audioAnimation.Animation = "Icon_audio_playing.json";
                 audioAnimation.PlayAnimation();
 
-                string quesion = System.Web.HttpUtility.HtmlDecode(vm.QuestionText).ToLower();
+                string question = System.Web.HttpUtility.HtmlDecode(vm.QuestionText).ToLower();
                 string options = "";
                 foreach(Option o in vm.OptionList)
                 {
                     options = options + System.Web.HttpUtility.HtmlDecode(o.Text).ToLower() + ". ";
                 }
-                await TextToSpeech.SpeakAsync(quesion, _cancellationToken);
+                await TextToSpeech.SpeakAsync(question, _cancellationToken);
                 await Task.Delay(1000);
                 // Once stopped, the rest is not read: SpeakAsync throws on a cancelled token.
                 if (!_cancellationToken.IsCancellationRequested)
