@@ -11,12 +11,12 @@ namespace Labs.Emocionario.ViewModels
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        private ObservableCollection<Tip> Tips = new ObservableCollection<Tip>();
+        private ObservableCollection<Tip> _tips = new ObservableCollection<Tip>();
         private readonly string _tipTitle;
 
         public ObservableCollection<Tip> TipList
         {
-            get => Tips;
+            get => _tips;
         }
 
         public string TipTitle
@@ -33,7 +33,7 @@ namespace Labs.Emocionario.ViewModels
         {
             _tipTitle = title;
 
-            tips.ForEach((x) => { Tips.Add(x); });
+            tips.ForEach((x) => { _tips.Add(x); });
 
 
         }
